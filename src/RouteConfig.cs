@@ -1,0 +1,14 @@
+using System.Web.Mvc;
+using System.Web.Routing;
+
+namespace ArtGallary
+{
+    public class RouteConfig
+    {
+        public static void RegisterRoutes(RouteCollection routes)
+        {
+            routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
+            
+        }
+    }
+}
