@@ -28,7 +28,7 @@ namespace ArtGallary.Controllers
         {
             if (string.IsNullOrEmpty(a.email))
             {
-                return Content("<script language='javascript' type='text/javascript'>window.alert('!');window.location='index'</script>");
+                return Content("<script language='javascript' type='text/javascript'>window.alert('!');window.location='Index'</script>");
             }
             else {
                 var item = (from x in db1.Accounts where x.email.Equals(a.email) select x).FirstOrDefault();
@@ -37,14 +37,14 @@ namespace ArtGallary.Controllers
                     if (item.password.Equals(a.password) && item.type.Equals("admin"))
                     {
                         Session["id"] = item.Id;
-                        return Content("<script language='javascript' type='text/javascript'>window.alert('You have been logged in!');window.location='listart'</script>");
+                        return Content("<script language='javascript' type='text/javascript'>window.alert('You have been logged in!');window.location='listArt'</script>");
                     }
-                    else return Content("<script language='javascript' type='text/javascript'>window.alert('Account doesnot exists!!');window.location='adminlog'</script>");
+                    else return Content("<script language='javascript' type='text/javascript'>window.alert('Account doesnot exists!!');window.location='AdminLog'</script>");
 
                 }
                 else
                 {
-                    return Content("<script language='javascript' type='text/javascript'>window.alert('Account doesnot exists!!');window.location='adminlog'</script>");
+                    return Content("<script language='javascript' type='text/javascript'>window.alert('Account doesnot exists!!');window.location='AdminLog'</script>");
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace ArtGallary.Controllers
                 db.Products.Add(p);
                 db.SaveChanges();
             
-            return Content("<script language='javascript' type='text/javascript'>window.alert('You art has been added!');window.location='/admin/listart'</script>");
+            return Content("<script language='javascript' type='text/javascript'>window.alert('You art has been added!');window.location='/Admin/listArt'</script>");
         }
         public ActionResult updateArt(int id)
         {
@@ -119,14 +119,14 @@ namespace ArtGallary.Controllers
                 
                 db.Entry(p).State = EntityState.Modified;
                 db.SaveChanges();
-            return RedirectToAction("/listart");
+            return RedirectToAction("listArt");
         }
         public ActionResult delArt(int id)
         {
             Product p = db.Products.Find(id);
             db.Products.Remove(p);
             db.SaveChanges();
-            return RedirectToAction("/listart");
+            return RedirectToAction("listArt");
         }
         public ActionResult Register()
         {
@@ -151,14 +151,14 @@ namespace ArtGallary.Controllers
             {
                 db1.Accounts.Add(a);
                 db1.SaveChanges();
-                return Content("<script language='javascript' type='text/javascript'>window.alert('You have been registered!');window.location='/home/login1'</script>");
+                return Content("<script language='javascript' type='text/javascript'>window.alert('You have been registered!');window.location='/Home/Login1'</script>");
             }
             return View();
         }
         public ActionResult logout()
         {
             Session["id"] = null;
-            return RedirectToAction("/home/index");
+            return RedirectToAction("Index", "Home");
         }
     }
 }

@@ -122,9 +122,9 @@ namespace ArtGallary.Controllers
         [HttpPost]
         public ActionResult Login2(Account a)
         {
-            if (a.email.Equals(""))
+            if (string.IsNullOrEmpty(a.email))
             {
-                return Content("<script language='javascript' type='text/javascript'>window.alert('Enter email!');window.location='index'</script>");
+                return Content("<script language='javascript' type='text/javascript'>window.alert('Enter email!');window.location='Index'</script>");
             }
             else
             {
@@ -134,14 +134,14 @@ namespace ArtGallary.Controllers
                     if (check.password.Equals(a.password) && check.type.Equals("user"))
                     {
                         Session["id"] = check.Id;
-                        return Content("<script language='javascript' type='text/javascript'>window.alert('User logged in!!');window.location='index'</script>");
+                        return Content("<script language='javascript' type='text/javascript'>window.alert('User logged in!!');window.location='Index'</script>");
                     }
                     else
-                        return RedirectToAction("login1");
+                        return RedirectToAction("Login1");
                 }
                 else
                 {
-                    return Content("<script language='javascript' type='text/javascript'>window.alert('Account doesnot exists!!');window.location='login1'</script>");
+                    return Content("<script language='javascript' type='text/javascript'>window.alert('Account doesnot exists!!');window.location='Login1'</script>");
                 }
             }
         }
@@ -172,7 +172,7 @@ namespace ArtGallary.Controllers
             {
                 db.Accounts.Add(a);
                 db.SaveChanges();
-                return Content("<script language='javascript' type='text/javascript'>window.alert('You have been registered!');window.location='/home/login1'</script>");
+                return Content("<script language='javascript' type='text/javascript'>window.alert('You have been registered!');window.location='/Home/Login1'</script>");
             }
 
             return View();
@@ -226,11 +226,11 @@ namespace ArtGallary.Controllers
             Account a = db.Accounts.Find(id);
 
             a.password = newpassword;
-            db.Entry(a).State = System.Data.EntityState.Modified;
+            db.Entry(a).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
 
 
-            return Content("<script language='javascript' type='text/javascript'>window.alert('Your password has been saved!');window.location='/home/login1'</script>");
+            return Content("<script language='javascript' type='text/javascript'>window.alert('Your password has been saved!');window.location='/Home/Login1'</script>");
         }
 
 
