@@ -7,6 +7,7 @@ using System.Data.Entity;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Mvc;
 
 namespace ArtGallary.Controllers
@@ -18,6 +19,12 @@ namespace ArtGallary.Controllers
         public ActionResult Index()
         {
             return View();
+        }
+        // true when the session holds the log-in of an admin account
+        bool IsAdmin()
+        {
+            Account acc = Session["id"] == null ? null : db1.Accounts.Find(Convert.ToInt32(Session["id"]));
+            return acc != null && acc.type.Equals("admin");
         }
         public ActionResult AdminLog()
         {
@@ -34,7 +41,7 @@ namespace ArtGallary.Controllers
                 var item = (from x in db1.Accounts where x.email.Equals(a.email) select x).FirstOrDefault();
                 if (item != null) //if username is in database
                 {
-                    if (item.password.Equals(a.password) && item.type.Equals("admin"))
+                    if (Crypto.VerifyHashedPassword(item.password, a.password ?? "") && item.type.Equals("admin"))
                     {
                         Session["id"] = item.Id;
                         return Content("<script language='javascript' type='text/javascript'>window.alert('You have been logged in!');window.location='listArt'</script>");
@@ -74,6 +81,8 @@ namespace ArtGallary.Controllers
         [HttpPost,ActionName("addArt")]
         public ActionResult addArt1(Product p)
         {
+            if (!IsAdmin())
+                return RedirectToAction("AdminLog");
             if (Session["id"] != null)
             {
                 int s = Convert.ToInt32(Session["id"]);
@@ -84,7 +93,9 @@ namespace ArtGallary.Controllers
                 p.Id = max + 1;
                 //accept image file from form
                 var file = Request.Files["pic"];
-                string fileName = Path.GetFileName(file.FileName);
+                string fileName = p.Id + "_" + Path.GetFileName(file?.FileName);
+                if (!Pictures.IsPicture(fileName))
+                    return Content("<script language='javascript' type='text/javascript'>window.alert('Choose a picture!');window.location='addArt'</script>");
                 file.SaveAs(Server.MapPath("~/Content/images/" + fileName));
                 //path for img source
                 p.path = "~/Content/images/" + fileName;
@@ -106,6 +117,8 @@ namespace ArtGallary.Controllers
         [HttpPost,ActionName("updateArt")]
         public ActionResult updateArt1(Product p)
         {
+            if (!IsAdmin())
+                return RedirectToAction("AdminLog");
             if (Session["id"] != null)
             {
                 int s = Convert.ToInt32(Session["id"]);
@@ -113,16 +126,23 @@ namespace ArtGallary.Controllers
             }
 
                 var file = Request.Files["pic"];
-                string fileName = Path.GetFileName(file.FileName);
-                file.SaveAs(Server.MapPath("~/Content/images/" + fileName));
-                p.path = "~/Content/images/" + fileName;
+                string fileName = p.Id + "_" + Path.GetFileName(file?.FileName);
+                if (Pictures.IsPicture(fileName))
+                {
+                    file.SaveAs(Server.MapPath("~/Content/images/" + fileName));
+                    p.path = "~/Content/images/" + fileName;
+                }
                 
                 db.Entry(p).State = EntityState.Modified;
+                // without a new picture the artwork keeps its own
+                db.Entry(p).Property(x => x.path).IsModified = p.path != null;
                 db.SaveChanges();
             return RedirectToAction("listArt");
         }
         public ActionResult delArt(int id)
         {
+            if (!IsAdmin())
+                return RedirectToAction("AdminLog");
             Product p = db.Products.Find(id);
             db.Products.Remove(p);
             db.SaveChanges();
@@ -135,6 +155,9 @@ namespace ArtGallary.Controllers
         [HttpPost,ActionName("Register")]
         public ActionResult Register1(Account a) 
         {
+            // admins register admins; anybody only the first one
+            if (!IsAdmin() && db1.Accounts.Any(x => x.type == "admin"))
+                return RedirectToAction("AdminLog");
             if (Session["id"] != null)
             {
                 int s = Convert.ToInt32(Session["id"]);
@@ -143,10 +166,14 @@ namespace ArtGallary.Controllers
             int max = db1.Accounts.Any() ? db1.Accounts.Max(p => p.Id) : 0;
             a.Id = max + 1;
             a.type = "admin";
+            a.password = Crypto.HashPassword(a.password);
             var imgfile = Request.Files["pic"];
-            string imgName = Path.GetFileName(imgfile.FileName);
-            imgfile.SaveAs(Server.MapPath("~/Content/dp/" + imgName));
-            a.dppath = "~/Content/dp/" + imgName;
+            string imgName = a.Id + "_" + Path.GetFileName(imgfile?.FileName);
+            if (Pictures.IsPicture(imgName))
+            {
+                imgfile.SaveAs(Server.MapPath("~/Content/dp/" + imgName));
+                a.dppath = "~/Content/dp/" + imgName;
+            }
             if (ModelState.IsValid)
             {
                 db1.Accounts.Add(a);

@@ -2,8 +2,10 @@ using ArtGallary.Models;
 using ArtGallary.Models.Art;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Mvc;
 using System.Data.Entity;
 
@@ -131,7 +133,7 @@ namespace ArtGallary.Controllers
                 var check = db.Accounts.FirstOrDefault(x => x.email.Equals(a.email));
                 if (check != null)
                 {
-                    if (check.password.Equals(a.password) && check.type.Equals("user"))
+                    if (Crypto.VerifyHashedPassword(check.password, a.password ?? "") && check.type.Equals("user"))
                     {
                         Session["id"] = check.Id;
                         return Content("<script language='javascript' type='text/javascript'>window.alert('User logged in!!');window.location='Index'</script>");
@@ -162,10 +164,15 @@ namespace ArtGallary.Controllers
             int num = (db.Accounts.Any()) ? db.Accounts.Max(p => p.Id) : 0;
             a.Id = num + 1;
             a.type = "user";
+            a.password = Crypto.HashPassword(a.password);
 
             var file = Request.Files["pic"];
-            file.SaveAs(Server.MapPath("~/Content/dp/" + file.FileName));
-            a.dppath = "~/Content/dp/" + file.FileName;
+            string fileName = a.Id + "_" + Path.GetFileName(file?.FileName);
+            if (Pictures.IsPicture(fileName))
+            {
+                file.SaveAs(Server.MapPath("~/Content/dp/" + fileName));
+                a.dppath = "~/Content/dp/" + fileName;
+            }
 
 
             if (ModelState.IsValid)
@@ -221,11 +228,15 @@ namespace ArtGallary.Controllers
         [ActionName("EnterPassword")]
         public ActionResult EnterPassword1(int id)
         {
+            // only after the secret answer was given in this session
+            if (!id.Equals(Session["reset"]))
+                return RedirectToAction(string.Format("AskQuestion/{0}", id));
+
             /* capturing data */
             string newpassword = Request["password"];
             Account a = db.Accounts.Find(id);
 
-            a.password = newpassword;
+            a.password = Crypto.HashPassword(newpassword);
             db.Entry(a).State = System.Data.Entity.EntityState.Modified;
             db.SaveChanges();
 
@@ -278,6 +289,7 @@ namespace ArtGallary.Controllers
             Account a = db.Accounts.Find(id);
             if (answer.Equals(a.secretanswer))
             {
+                Session["reset"] = a.Id;
                 var s = string.Format("EnterPassword/{0}", a.Id);
                 return RedirectToAction(s);
             }
@@ -289,7 +301,7 @@ namespace ArtGallary.Controllers
         }
 
         // products page
-        public ActionResult Products(string cat)
+        public ActionResult Products(string cat = "")
         {
             if (Session["id"] != null)
             {
@@ -393,6 +405,8 @@ namespace ArtGallary.Controllers
 
             int pid = Convert.ToInt32(Request["productid"]);
             Product p = pdp.Products.Find(pid);
+            if (p == null)
+                return gettotal();
 
             userDBEntities5 edm = new userDBEntities5();
             Order o = new Order();
@@ -438,8 +452,10 @@ namespace ArtGallary.Controllers
             int id = Convert.ToInt32(Session["id"]);
             int oid = Convert.ToInt32(Request["oid"]);
             userDBEntities5 edm = new userDBEntities5();
-            Order o = edm.Orders.Find(oid);
-            edm.Orders.Remove(o);
+            // only a line of this session's own cart
+            Order o = edm.Orders.FirstOrDefault(x => x.oid == oid && x.uid == id);
+            if (o != null)
+                edm.Orders.Remove(o);
             edm.SaveChanges();
             return Json(0, JsonRequestBehavior.AllowGet);
         }
