@@ -161,8 +161,8 @@ namespace ArtGallary.Controllers
         public ActionResult Register1(Account a)
         {
             //generate new primary key
-            int num = (db.Accounts.Any()) ? db.Accounts.Max(p => p.Id) : 0;
-            a.Id = num + 1;
+            int max = (db.Accounts.Any()) ? db.Accounts.Max(p => p.Id) : 0;
+            a.Id = max + 1;
             a.type = "user";
             a.password = Crypto.HashPassword(a.password);
 
@@ -196,16 +196,15 @@ namespace ArtGallary.Controllers
         [ActionName("ForgetPassword")]
         public ActionResult ForgetPassword1(Account a)
         {
-            var obj = db.Accounts.FirstOrDefault(x => x.email.Equals(a.email)); //geting account with given email
+            var account = db.Accounts.FirstOrDefault(x => x.email.Equals(a.email)); //geting account with given email
 
             /* if account exists*/
-            if (obj != null)
+            if (account != null)
             {
-                ViewBag.Id = obj.Id;        //keeping account id in ViewBag to get it  in the view
+                ViewBag.Id = account.Id;        //keeping account id in ViewBag to get it  in the view
 
                 // redirecting to question answer page
-                var s = string.Format("AskQuestion/{0}", obj.Id);
-                return RedirectToAction(s);
+                return RedirectToAction(string.Format("AskQuestion/{0}", account.Id));
             }
             else
                 return View();
@@ -290,8 +289,7 @@ namespace ArtGallary.Controllers
             if (answer.Equals(a.secretanswer))
             {
                 Session["reset"] = a.Id;
-                var s = string.Format("EnterPassword/{0}", a.Id);
-                return RedirectToAction(s);
+                return RedirectToAction(string.Format("EnterPassword/{0}", a.Id));
             }
             else
             {
@@ -411,8 +409,8 @@ namespace ArtGallary.Controllers
             userDBEntities5 edm = new userDBEntities5();
             Order o = new Order();
 
-            int num = (edm.Orders.Any()) ? edm.Orders.Max(p1 => p1.oid) : 0;
-            o.oid = num + 1;
+            int max = (edm.Orders.Any()) ? edm.Orders.Max(p1 => p1.oid) : 0;
+            o.oid = max + 1;
             o.uid = id;
             o.pid = pid;
             o.price = p.price.ToString();
