@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Web;
+using System.Web.Hosting;
 
 namespace ArtGallary
 {
@@ -11,6 +13,16 @@ namespace ArtGallary
         public static bool IsPicture(string fileName)
         {
             return extensions.Contains(Path.GetExtension(fileName).ToLowerInvariant());
+        }
+
+        // saves an uploaded picture in folder as {id}_{file name} and returns its path; null when it is no picture
+        public static string Save(HttpPostedFileBase file, int id, string folder)
+        {
+            string fileName = id + "_" + Path.GetFileName(file?.FileName);
+            if (!IsPicture(fileName))
+                return null;
+            file.SaveAs(HostingEnvironment.MapPath(folder + fileName));
+            return folder + fileName;
         }
     }
 }

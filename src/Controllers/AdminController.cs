@@ -92,13 +92,10 @@ namespace ArtGallary.Controllers
                 //assign next id number to primary key
                 p.Id = max + 1;
                 //accept image file from form
-                var file = Request.Files["pic"];
-                string fileName = p.Id + "_" + Path.GetFileName(file?.FileName);
-                if (!Pictures.IsPicture(fileName))
-                    return Content("<script language='javascript' type='text/javascript'>window.alert('Choose a picture!');window.location='addArt'</script>");
-                file.SaveAs(Server.MapPath("~/Content/images/" + fileName));
                 //path for img source
-                p.path = "~/Content/images/" + fileName;
+                p.path = Pictures.Save(Request.Files["pic"], p.Id, "~/Content/images/");
+                if (p.path == null)
+                    return Content("<script language='javascript' type='text/javascript'>window.alert('Choose a picture!');window.location='addArt'</script>");
                 db.Products.Add(p);
                 db.SaveChanges();
             
@@ -125,13 +122,7 @@ namespace ArtGallary.Controllers
                 ViewBag.username = db1.Accounts.Find(s).username;
             }
 
-                var file = Request.Files["pic"];
-                string fileName = p.Id + "_" + Path.GetFileName(file?.FileName);
-                if (Pictures.IsPicture(fileName))
-                {
-                    file.SaveAs(Server.MapPath("~/Content/images/" + fileName));
-                    p.path = "~/Content/images/" + fileName;
-                }
+                p.path = Pictures.Save(Request.Files["pic"], p.Id, "~/Content/images/");
                 
                 db.Entry(p).State = EntityState.Modified;
                 // without a new picture the artwork keeps its own
@@ -167,13 +158,7 @@ namespace ArtGallary.Controllers
             a.Id = max + 1;
             a.type = "admin";
             a.password = Crypto.HashPassword(a.password);
-            var imgfile = Request.Files["pic"];
-            string imgName = a.Id + "_" + Path.GetFileName(imgfile?.FileName);
-            if (Pictures.IsPicture(imgName))
-            {
-                imgfile.SaveAs(Server.MapPath("~/Content/dp/" + imgName));
-                a.dppath = "~/Content/dp/" + imgName;
-            }
+            a.dppath = Pictures.Save(Request.Files["pic"], a.Id, "~/Content/dp/");
             if (ModelState.IsValid)
             {
                 db1.Accounts.Add(a);

@@ -2,7 +2,6 @@ using ArtGallary.Models;
 using ArtGallary.Models.Art;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Helpers;
@@ -166,13 +165,7 @@ namespace ArtGallary.Controllers
             a.type = "user";
             a.password = Crypto.HashPassword(a.password);
 
-            var file = Request.Files["pic"];
-            string fileName = a.Id + "_" + Path.GetFileName(file?.FileName);
-            if (Pictures.IsPicture(fileName))
-            {
-                file.SaveAs(Server.MapPath("~/Content/dp/" + fileName));
-                a.dppath = "~/Content/dp/" + fileName;
-            }
+            a.dppath = Pictures.Save(Request.Files["pic"], a.Id, "~/Content/dp/");
 
 
             if (ModelState.IsValid)
